@@ -156,6 +156,9 @@ public class ChuanSongUiItem : MonoBehaviour
                     () => { PlayerController.Instance.rBody.bodyType = RigidbodyType2D.Dynamic; }
                     );
                 break;
+            case Status.UnUsed:
+                SetSpace(MapManger.Instance.tilemap.WorldToCell(PlayerController.Instance.transform.position));
+                break;
         }
     }
 
