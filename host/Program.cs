@@ -48,6 +48,8 @@ public class GamePlayer
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        // Input is taken within a frame, which then runs to its end.
+        int frames = 1;
         switch (words[0])
         {
             case "tap":
@@ -64,14 +66,10 @@ public class GamePlayer
             case "stick":
                 Scenes.joystick.Horizontal = Number(1);
                 Scenes.joystick.Vertical = Number(2);
+                frames = 0;
                 break;
             case "wait":
-                for (int i = (int)Math.Round(Number(1) / Engine.FrameTime); i > 0; i--)
-                {
-                    var clock = Stopwatch.StartNew();
-                    Engine.Frame();
-                    if (realTime) Thread.Sleep(Math.Max(0, (int)(Engine.FrameTime * 1000 - clock.ElapsedMilliseconds)));
-                }
+                frames = (int)Math.Round(Number(1) / Engine.FrameTime);
                 break;
             case "focus":
                 Engine.SendAll("OnApplicationFocus", words[1] == "on");
@@ -80,7 +78,12 @@ public class GamePlayer
                 Console.Error.WriteLine("unknown command: " + line);
                 break;
         }
-        Engine.Flush();
+        for (; frames > 0; frames--)
+        {
+            var clock = Stopwatch.StartNew();
+            Engine.Frame();
+            if (realTime) Thread.Sleep(Math.Max(0, (int)(Engine.FrameTime * 1000 - clock.ElapsedMilliseconds)));
+        }
     }
 
     static T Find<T>(string name) where T : Component =>

@@ -185,7 +185,7 @@ public static class Scenes
         GameObject camera = Make("Camera", player.transform, typeof(Camera));
         camera.transform.localPosition = new Vector3(0, 0, -10);
         var background = Make("Background", null, typeof(SpriteRenderer)).AddComponent<BackgroundMove>();
-        background.transform.position = new Vector3(20, 1, 10);
+        background.transform.position = new Vector3(20, 1);
         background.BGCamera = camera.GetComponent<Camera>();
 
         GameObject canvas = Ui("Canvas", null);

@@ -101,6 +101,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
+        const float Friction = 0.4f;
         static readonly Vector2 gravity = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static HashSet<(Collider2D, Collider2D)> overlapping = new HashSet<(Collider2D, Collider2D)>();
@@ -129,7 +130,12 @@ namespace UnityEngine
                     continue;
                 }
                 Move(body, own, 0, colliders, dt, contacts);
-                Move(body, own, 1, colliders, dt, contacts);
+                if (Move(body, own, 1, colliders, dt, contacts))
+                {
+                    // Friction of what it stands on slows a body that nothing drives.
+                    float slowed = Math.Max(0, Math.Abs(body.velocity.x) - Friction * -gravity.y * body.gravityScale * dt);
+                    body.velocity = new Vector2(Math.Sign(body.velocity.x) * slowed, body.velocity.y);
+                }
             }
             foreach (var (a, b) in contacts.Except(touching))
             {
@@ -175,11 +181,12 @@ namespace UnityEngine
             return a is BoxCollider2D box && b.Boxes(box.Bounds).Any(r => r.Overlaps(box.Bounds));
         }
 
-        // Moves the body along one axis, stopping at the first solid collider in the way.
-        static void Move(Rigidbody2D body, BoxCollider2D own, int axis, List<Collider2D> colliders, float dt, HashSet<(Collider2D, Collider2D)> contacts)
+        // Moves the body along one axis, stopping at the first solid collider in the way; true when
+        // it is stopped moving down or left.
+        static bool Move(Rigidbody2D body, BoxCollider2D own, int axis, List<Collider2D> colliders, float dt, HashSet<(Collider2D, Collider2D)> contacts)
         {
-            float d = At(body.velocity, axis) * dt;
-            if (d == 0) return;
+            float d = At(body.velocity, axis) * dt, wanted = d;
+            if (d == 0) return false;
             Box b = own.Bounds, swept = b;
             int other = 1 - axis;
             if (d > 0) swept.max = With(b.max, axis, At(b.max, axis) + d);
@@ -199,9 +206,10 @@ namespace UnityEngine
                 }
             }
             body.position = With(body.position, axis, At(body.position, axis) + d);
-            if (hit == null) return;
+            if (hit == null) return false;
             body.velocity = With(body.velocity, axis, 0);
             contacts.Add((own, hit));
+            return wanted < 0;
         }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
