@@ -68,9 +68,6 @@ namespace UnityEngine
             current ??= name;
         }
 
-        public string currentState => current;
-        public Sprite[] frames => states[current].frames;
-
         public void Play(string stateName, int layer, float normalizedTime)
         {
             current = stateName;

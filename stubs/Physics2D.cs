@@ -10,11 +10,11 @@ namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
+    // Every body has a mass of 1.
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float gravityScale = 1;
-        public float mass = 1;
         internal Vector2 force;
         RigidbodyType2D type;
 
@@ -87,13 +87,11 @@ namespace UnityEngine
         public Collision2D(Collider2D other) => collider = other;
         public Collider2D collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit2D
     {
         public Vector2 point, normal;
-        public float distance;
         public Collider2D collider;
         public Transform transform => collider.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -121,7 +119,7 @@ namespace UnityEngine
             var contacts = new HashSet<(Collider2D, Collider2D)>();
             foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>().Where(b => b.bodyType == RigidbodyType2D.Dynamic))
             {
-                body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
+                body.velocity += (gravity * body.gravityScale + body.force) * dt;
                 body.force = Vector2.zero;
                 var own = body.GetComponent<BoxCollider2D>();
                 if (own == null || own.isTrigger)
@@ -251,7 +249,6 @@ namespace UnityEngine
                     {
                         point = origin + direction * enter,
                         normal = side < 0 ? direction * -1 : With(Vector2.zero, side, -Math.Sign(At(direction, side))),
-                        distance = enter,
                         collider = c,
                     };
                 }

@@ -41,6 +41,7 @@ public class WorldTests : Play
         Do("stick -1 0", "wait 1", "stick 0 0", "tap Gate1", "wait 4");
         Assert.Equal(25.5f, At.x, 2);
         Assert.Equal(0.4f, At.y, 2);
+        Assert.DoesNotContain("Tip:", Screen);
         Do("focus off");
         Eventually(() => Saved<PlayerData>("Player_data")?.chuanSongData[0].status == ChuanSongUiItem.Status.Used);
         Do("tap Gate1Delete", "wait 0.02");
@@ -78,11 +79,11 @@ public class WorldTests : Play
         Assert.Contains("AudioText: 关闭音效", Screen);
         Do("tap Audio", "wait 0.02");
         Assert.Contains("AudioText: 开启音效", Screen);
-        Assert.Equal(0, AudioManager.Instance.bgSource.volume);
-        Assert.Equal(0, AudioManager.Instance.boomSource.volume);
+        AudioManager sound = AudioManager.Instance;
+        Assert.All(new[] { sound.bgSource, sound.atkOreSource, sound.flySource, sound.boomSource }, s => Assert.Equal(0, s.volume));
         Do("tap Audio", "wait 0.02");
         Assert.Contains("AudioText: 关闭音效", Screen);
-        Assert.Equal(0.2f, AudioManager.Instance.bgSource.volume);
+        Assert.Equal(0.2f, sound.bgSource.volume);
         Do("tap CloseMenu", "wait 0.2");
         Assert.True(At.x > 20.5f);
     }
