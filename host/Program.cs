@@ -86,23 +86,13 @@ public class GamePlayer
         }
     }
 
-    static T Find<T>(string name) where T : Component =>
-        Engine.Roots.SelectMany(Active).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null && c.name == name);
-
-    static System.Collections.Generic.IEnumerable<GameObject> Active(GameObject go)
-    {
-        if (!go.activeSelf) yield break;
-        yield return go;
-        for (int i = 0; i < go.transform.childCount; i++)
-        {
-            foreach (GameObject child in Active(go.transform.GetChild(i).gameObject)) yield return child;
-        }
-    }
+    static T Find<T>(string name) where T : Component => Engine.Active<T>().FirstOrDefault(c => c.name == name);
 
     public string Screen()
     {
         var screen = new StringBuilder();
-        foreach (GameObject go in Engine.Roots.ToList().SelectMany(Active))
+        // Each active object has one transform, so these come one an object, parents first.
+        foreach (GameObject go in Engine.Active<Transform>().Select(t => t.gameObject))
         {
             if (go.GetComponent<Text>() is Text text) screen.AppendLine(go.name + ": " + text.text);
             if (go.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI tmp) screen.AppendLine(go.name + ": " + tmp.text);

@@ -5,9 +5,9 @@ using Xunit;
 // Jobs of the world around the car: service station, gates, menu, bag, NPCs, monster, animations.
 public class WorldTests : Play
 {
-    static GameObject Door => Engine.Roots.FirstOrDefault(go => go.name == "Door(Clone)");
+    static GameObject Door => Engine.Active<SpriteAnimation>().FirstOrDefault()?.gameObject;
     static ChuanSongUiItem Gate(int i) => GameManager.Instance.chuanSongUiItems[i - 1];
-    static MasterItem Monster => Engine.Roots.Select(go => go.GetComponent<MasterItem>()).FirstOrDefault(m => m != null);
+    static MasterItem Monster => Engine.Active<MasterItem>().FirstOrDefault();
 
     [Fact]
     public void Service_station_refills_life_and_fuel_for_coin_per_missing_unit()
@@ -141,7 +141,7 @@ public class WorldTests : Play
     {
         NewGame();
         Do("stick 1 0", "wait 0.5");
-        Transform background = Engine.Roots.First(go => go.name == "Background").transform;
+        Transform background = Engine.Active<BackgroundMove>().First().transform;
         Assert.Equal((Vector2)At, (Vector2)background.position);
 
         Gate(1).UnLock();
