@@ -15,7 +15,7 @@ public class BackgroundMove : MonoBehaviour
     void Update()
     {
         Vector2 CameraPosition = BGCamera.transform.position;
-        Vector2 p = transform.position;
+        Vector3 p = transform.position;
         // Copies only x and y, so the background keeps its own z.
         p.x = CameraPosition.x;
         p.y = CameraPosition.y;

@@ -24,8 +24,12 @@ public class CenterBag : MonoBehaviour
         // Cost is the missing amount truncated to int, times lifeOne; e.g. max 100, life 37.5
         // gives 62 × 2 = 124 coins.
         int l = (int)( PlayerController.Instance.data.GetLifeMax() - PlayerController.Instance.data.life);
-        PlayerController.Instance.data.coin -= l * lifeOne;
-        PlayerController.Instance.data.life = PlayerController.Instance.data.GetLifeMax();
+        // Too few coins buys nothing, as with the gates' gold coins.
+        if (PlayerController.Instance.data.coin >= l * lifeOne)
+        {
+            PlayerController.Instance.data.coin -= l * lifeOne;
+            PlayerController.Instance.data.life = PlayerController.Instance.data.GetLifeMax();
+        }
     }
     /// <summary>
     /// 添加油量
@@ -35,8 +39,11 @@ public class CenterBag : MonoBehaviour
         // Same pricing for fuel, using oliOne per missing unit.
         int l = (int)( PlayerController.Instance.data.GetOliMax() - PlayerController.Instance.data.oli);
 
-        PlayerController.Instance.data.coin -= l * oliOne;
+        if (PlayerController.Instance.data.coin >= l * oliOne)
+        {
+            PlayerController.Instance.data.coin -= l * oliOne;
 
-        PlayerController.Instance.data.oli = PlayerController.Instance.data.GetOliMax();
+            PlayerController.Instance.data.oli = PlayerController.Instance.data.GetOliMax();
+        }
     }
 }

@@ -121,13 +121,13 @@ public class PlayerController : MonoBehaviour
     }
 
     void LateUpdate() {
+        // Runs before the velocity capture, so the landing check sees the speed from before impact.
+        IsGroud();
         // Keeps the last nonzero velocity so that on landing, when velocity is already zero, the
         // fall speed is still known.
         if(rBody.velocity.magnitude != 0){
             lastVelocity = rBody.velocity;
         }
-        // Runs after the velocity capture, so the landing check sees the speed from before impact.
-        IsGroud();
     }
 
     //移动
@@ -241,7 +241,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
         data.life += num;
-        if(data.life < 0){
+        if(data.life <= 0){
             data.life = 0;
             GameOver();
         }
@@ -452,8 +452,10 @@ public class PlayerController : MonoBehaviour
          // Position is read on the main thread before the worker writes; Init parses it back via
          // Vector3Parse.
          data.space = transform.position.ToString();
+        // The worker saves a copy, since the main thread goes on changing data.
+        PlayerData t_data = JsonUtility.FromJson<PlayerData>(JsonUtility.ToJson(data));
         Loom.RunAsync(()=>{
-            JsonUtil.instance.Save(dataPath,data);
+            JsonUtil.instance.Save(dataPath,t_data);
         });
     }
 

@@ -132,6 +132,10 @@ public class PlayTests : Play
         Do("wait 1");
         Assert.False(Car.gameOverSpriteRenderer.enabled);
         Assert.False(Car.gameOverPlane.activeSelf);
+
+        Continue(new PlayerData { space = "(20.0, 19.4, 0.0)" });
+        Do("stick -1 0", "wait 1.3");
+        Assert.InRange(Data.life, 240 - 50, 240 - 35);
     }
 
     [Fact]
@@ -226,6 +230,8 @@ public class PlayTests : Play
         Assert.False(Car.gameOverAnimator.enabled);
         Car.SetLife(10);
         Assert.Equal(10, Data.life);
+        Car.SetLife(-10);
+        Assert.True(Car.gameOverAnimator.enabled);
     }
 
     [Fact]

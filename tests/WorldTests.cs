@@ -21,6 +21,14 @@ public class WorldTests : Play
         Do("tap AddLife");
         Assert.Equal(240, Data.life);
         Assert.Equal(500 - 49 * 2 - 40 * 2, Data.coin);
+
+        Data.coin = 10;
+        Data.life = 200;
+        Data.oli = 150;
+        Do("tap AddLife", "tap AddOli");
+        Assert.Equal(200, Data.life);
+        Assert.Equal(150, Data.oli);
+        Assert.Equal(10, Data.coin);
     }
 
     [Fact]
