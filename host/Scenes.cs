@@ -71,7 +71,7 @@ public static class Scenes
     }
 
     // A car part; parts with a script animate with a "CarHead" state.
-    static CarCompAssets Part(int id, CarCompAssets.Days type, Type script, Action<CarCompAssets> stats)
+    static CarCompAssets Part(int id, CarCompAssets.CompType type, Type script, Action<CarCompAssets> stats)
     {
         var part = ScriptableObject.CreateInstance<CarCompAssets>();
         part.id = id;
@@ -111,15 +111,15 @@ public static class Scenes
         audio.boomClip = Clip("boom", 1);
 
         var parts = Make("AllCarComp", null).AddComponent<AllCarComp>();
-        parts.carCompAssets.Add(Part(13, CarCompAssets.Days.Head, typeof(CarCompHead), p => p.atk = 10));
-        parts.carCompAssets.Add(Part(6, CarCompAssets.Days.Fly, null, p => p.flyForce = 0.5));
-        parts.carCompAssets.Add(Part(18, CarCompAssets.Days.Tail, typeof(CarCompTail), p => p.runSpeed = 1));
-        parts.carCompAssets.Add(Part(1, CarCompAssets.Days.Body, null, p =>
+        parts.carCompAssets.Add(Part(13, CarCompAssets.CompType.Head, typeof(CarCompHead), p => p.atk = 10));
+        parts.carCompAssets.Add(Part(6, CarCompAssets.CompType.Fly, null, p => p.flyForce = 0.5));
+        parts.carCompAssets.Add(Part(18, CarCompAssets.CompType.Tail, typeof(CarCompTail), p => p.runSpeed = 1));
+        parts.carCompAssets.Add(Part(1, CarCompAssets.CompType.Body, null, p =>
         {
             p.lifeMax = 140;
             p.oliMax = 100;
         }));
-        parts.carCompAssets.Add(Part(9, CarCompAssets.Days.Foot, typeof(CarCompFoot), p => p.def = 1));
+        parts.carCompAssets.Add(Part(9, CarCompAssets.CompType.Foot, typeof(CarCompFoot), p => p.def = 1));
 
         var shop = Make("AllSp", null).AddComponent<AllSp>();
         for (int id = 1; id <= 2; id++)

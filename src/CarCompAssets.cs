@@ -11,7 +11,7 @@ public class CarCompAssets : ScriptableObject
     /// <summary>
     /// Slot a part fills. AllComp comes after the five slots and is not one of them.
     /// </summary>
-    public enum Days : byte
+    public enum CompType : byte
     {
         Fly,// 飞行组件
         Tail,// 尾部组件
@@ -56,7 +56,7 @@ public class CarCompAssets : ScriptableObject
     public int level = 1;
 
     // 类型
-    public Days type;
+    public CompType type;
 
     //要求钱
     public int coin;
