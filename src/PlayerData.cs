@@ -126,79 +126,79 @@ public class PlayerData
     /// </summary>
     public double GetFlyForce()
     {
-        double dl = 0;
+        double sum = 0;
         for (int i = 0; i < PlayerCarComp.Count; i++)
         {
-            dl = dl + PlayerCarComp[i].flyForce;
+            sum = sum + PlayerCarComp[i].flyForce;
         }
-        return dl + flyForce;
+        return sum + flyForce;
     }
 
     public double GetRunSpeed()
     {
-        double dl = 0;
+        double sum = 0;
         for (int i = 0; i < PlayerCarComp.Count; i++)
         {
-            dl = dl + PlayerCarComp[i].runSpeed;
+            sum = sum + PlayerCarComp[i].runSpeed;
         }
-        return dl + runSpeed;
+        return sum + runSpeed;
     }
 
     public double GetAtk()
     {
-        double dl = 0;
+        double sum = 0;
         for (int i = 0; i < PlayerCarComp.Count; i++)
         {
-            dl = dl + PlayerCarComp[i].atk;
+            sum = sum + PlayerCarComp[i].atk;
         }
-        return dl + atk;
+        return sum + atk;
     }
 
     public double GetDef()
     {
-        double dl = 0;
+        double sum = 0;
         for (int i = 0; i < PlayerCarComp.Count; i++)
         {
-            dl = dl + PlayerCarComp[i].def;
+            sum = sum + PlayerCarComp[i].def;
         }
-        return dl + def;
+        return sum + def;
     }
 
     public double GetDecOli()
     {
-        double dl = 0;
+        double sum = 0;
         for (int i = 0; i < PlayerCarComp.Count; i++)
         {
-            dl = dl + PlayerCarComp[i].decOli;
+            sum = sum + PlayerCarComp[i].decOli;
         }
-        return dl + decOli;
+        return sum + decOli;
     }
     public int GetItemMax()
     {
-        int dl = 0;
+        int sum = 0;
         for (int i = 0; i < PlayerCarComp.Count; i++)
         {
-            dl = dl + PlayerCarComp[i].itemMax;
+            sum = sum + PlayerCarComp[i].itemMax;
         }
-        return dl + itemMax;
+        return sum + itemMax;
     }
     public double GetOliMax()
     {
-        double dl = 0;
+        double sum = 0;
         for (int i = 0; i < PlayerCarComp.Count; i++)
         {
-            dl = dl + PlayerCarComp[i].oliMax;
+            sum = sum + PlayerCarComp[i].oliMax;
         }
-        return dl + oliMax;
+        return sum + oliMax;
     }
     public double GetLifeMax()
     {
-        double dl = 0;
+        double sum = 0;
         for (int i = 0; i < PlayerCarComp.Count; i++)
         {
-            dl = dl + PlayerCarComp[i].lifeMax;
+            sum = sum + PlayerCarComp[i].lifeMax;
         }
-        return dl + lifeMax;
+        return sum + lifeMax;
     }
     
     /// <summary>
