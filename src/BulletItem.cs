@@ -17,8 +17,8 @@ public class BulletItem : MonoBehaviour
         // afterwards.
         Vector2 force = PlayerController.Instance.transform.position - transform.position;
         rigidbody2d.velocity = force.normalized * speed;
-     		// Removed after 5 seconds if it never touches the player.
-     		Destroy(gameObject, 5);
+        // Removed after 5 seconds if it never touches the player.
+        Destroy(gameObject, 5);
     }
 
     // Update is called once per frame

@@ -94,9 +94,8 @@ public class MasterItem : MonoBehaviour
             // rather than a new one.
             GameObject ore = OreData.Instance.GetSpriteById(awardOre[i]);
 
-            // i / awardOre.Count is always 0 while i < Count, so ore i lands i cells to the right
-            // of the monster's cell (0, 1, 2, ...).
-            ore.transform.position = center + new Vector3Int(i - i / awardOre.Count,0,0);
+            // Ore i lands i cells to the right of the monster's cell (0, 1, 2, ...).
+            ore.transform.position = center + new Vector3Int(i,0,0);
         }
 
     }
