@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs of the car: load and save, drive, fly, dig, ore, fuel, falls, death, HUD, map and parts.
+// What the car does: load and save, drive, fly, dig, ore, fuel, falls, death, HUD, map and parts.
 public class PlayTests : Play
 {
     static Animator PartAnimator(GameObject slot) => slot.transform.GetChild(0).GetComponent<Animator>();

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs of the world around the car: service station, gates, menu, bag, NPCs, monster, animations.
+// The world around the car: service station, gates, menu, bag, NPCs, monster, animations.
 public class WorldTests : Play
 {
     static GameObject Door => Engine.Active<SpriteAnimation>().FirstOrDefault()?.gameObject;
